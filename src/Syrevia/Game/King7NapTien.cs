@@ -617,14 +617,13 @@ namespace Syrevia.Game
                 else if (item.loaiThe == "BIT") countCardBIT++;
             }
 
-            // Only an active button with no cards is hidden. The else branch also runs when the
-            // button was already hidden by its flag, so a disabled network can still become the
-            // default selection.
+            // Only an active button with no cards is hidden, and only a button still shown can
+            // become the default selection.
             if (btnCardMB.gameObject.activeSelf && countCardMB == 0)
             {
                 btnCardMB.gameObject.SetActive(false);
             }
-            else if (seletedCardType == 0)
+            else if (btnCardMB.gameObject.activeSelf && seletedCardType == 0)
             {
                 seletedCardType = 1;
             }
@@ -633,7 +632,7 @@ namespace Syrevia.Game
             {
                 btnCardVT.gameObject.SetActive(false);
             }
-            else if (seletedCardType == 0)
+            else if (btnCardVT.gameObject.activeSelf && seletedCardType == 0)
             {
                 seletedCardType = 2;
             }
@@ -642,7 +641,7 @@ namespace Syrevia.Game
             {
                 btnCardVN.gameObject.SetActive(false);
             }
-            else if (seletedCardType == 0)
+            else if (btnCardVN.gameObject.activeSelf && seletedCardType == 0)
             {
                 seletedCardType = 3;
             }
@@ -651,7 +650,7 @@ namespace Syrevia.Game
             {
                 btnCardBIT.gameObject.SetActive(false);
             }
-            else if (seletedCardType == 0)
+            else if (btnCardBIT.gameObject.activeSelf && seletedCardType == 0)
             {
                 seletedCardType = 4;
             }
@@ -663,9 +662,8 @@ namespace Syrevia.Game
         }
 
         /// <summary>
-        /// Shows only the cards of the chosen network. The counter i runs over the whole list, so a
-        /// card's icon depends on its position in the full list, not its position among the cards
-        /// shown.
+        /// Shows only the cards of the chosen network. The counter i counts the cards shown, so the
+        /// icons run k1 to k5 down the rows, as in the SMS list.
         /// </summary>
         public void GetCardItem(int index)
         {
@@ -697,8 +695,8 @@ namespace Syrevia.Game
                     Vector3 localPos = gBtn.transform.localPosition;
                     localPos.z = 0;
                     gBtn.transform.localPosition = localPos;
+                    i++;
                 }
-                i++;
 
             }
         }
