@@ -4,9 +4,9 @@ using System.Collections;
 public class StaticConfig : MonoBehaviour
 {
 
-    public string StaticConfigUrl = "http://rs01.gameconfig.example/config/info.json"; 
-    public string StaticConfigUrl_Android = string.Format("http://rs01.gameconfig.example/config/info_android_{0}_{1}.json", "WinMe", "v1.1");
-    public string StaticConfigUrl_IOS = string.Format("http://rs01.gameconfig.example/config/info_ios_{0}_{1}.json", "WinMe", "v1.1");
+    public string StaticConfigUrl = "https://rs01.gameconfig.example/config/info.json"; 
+    public string StaticConfigUrl_Android = string.Format("https://rs01.gameconfig.example/config/info_android_{0}_{1}.json", "WinMe", "v1.1");
+    public string StaticConfigUrl_IOS = string.Format("https://rs01.gameconfig.example/config/info_ios_{0}_{1}.json", "WinMe", "v1.1");
 
     #region Singleton
 
@@ -44,12 +44,22 @@ public class StaticConfig : MonoBehaviour
 
     public IEnumerator LoadConfig()
     {
-        StaticConfigUrl = StaticConfigUrl_Android;
+        StaticConfigUrl = Application.platform == RuntimePlatform.IPhonePlayer ? StaticConfigUrl_IOS : StaticConfigUrl_Android;
         
-        var w = new WWW(StaticConfigUrl + "?v=" + System.DateTime.Now.Ticks);
-        yield return w;
+        using (var w = new WWW(StaticConfigUrl + "?v=" + System.DateTime.Now.Ticks))
+        {
+            yield return w;
 
-        LoadConfigSuccess(w.text);
+            if (string.IsNullOrEmpty(w.error))
+            {
+                LoadConfigSuccess(w.text);
+            }
+            else
+            {
+                Debug.Log("Error get LOGIN_SCREEN config : " + w.error);
+                LoadConfigFinish = true;
+            }
+        }
     }
 
     private void LoadConfigSuccess(string json)
@@ -86,7 +96,7 @@ public class StaticConfig : MonoBehaviour
             {
                 var maxRoom = 48;
                 var value = jsonData["maxroom"].ToString().Replace("\"", string.Empty);
-                int.TryParse(value, out maxRoom);
+                maxRoom = int.TryParse(value, out var number) ? number : maxRoom;
 
                 GameUserData.SetMaxRoom(maxRoom);
             }
@@ -194,7 +204,7 @@ public class StaticConfig : MonoBehaviour
             int maxRegisterAcountPerDay = 2;
             if (jsonData.HasField("register_limit_account"))
             {   
-                int.TryParse(jsonData["register_limit_account"].ToString().Replace("\"", string.Empty), out maxRegisterAcountPerDay);
+                maxRegisterAcountPerDay = int.TryParse(jsonData["register_limit_account"].ToString().Replace("\"", string.Empty), out var number) ? number : maxRegisterAcountPerDay;
                 GameUserData.SetMaxRegisterAccountPerDay(maxRegisterAcountPerDay);
             }
 

@@ -365,10 +365,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Fetches http and https for real and reads file:// from disk; text stays "" when that fails.</summary>
-    public class WWW
+    /// <summary>Fetches http and https for real and reads file:// from disk; when that fails, text stays "" and error says why.</summary>
+    public class WWW : IDisposable
     {
         public readonly string text = "";
+        public readonly string error;
 
         public WWW(string url)
         {
@@ -379,14 +380,27 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Console.WriteLine("WWW " + url + ": " + e.GetBaseException().Message);
+                error = e.GetBaseException().Message;
             }
         }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public enum RuntimePlatform
+    {
+        Android,
+        IPhonePlayer
     }
 
     /// <summary>The phone's URL handler: prints what it is handed.</summary>
     public static class Application
     {
+        /// <summary>The phone this runs as: Android unless a test says otherwise.</summary>
+        public static RuntimePlatform platform;
+
         public static void OpenURL(string url)
         {
             Console.WriteLine("OpenURL: " + url);

@@ -23,6 +23,25 @@ public class ConfigTests
     }
 
     [Fact]
+    public void IPhoneLoadsTheIOSConfig()
+    {
+        PlayerPrefs.DeleteAll();
+        StaticConfig.LoadConfigFinish = false;
+        StaticConfig.Instance.StaticConfigUrl_IOS = Run.Write("{\"maxroom\":\"20\"}");
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        try
+        {
+            Program.LoadConfig(Run.Write("{\"maxroom\":\"30\"}"));
+        }
+        finally
+        {
+            Application.platform = RuntimePlatform.Android;
+        }
+
+        Assert.Equal(20, PlayerPrefs.GetInt("MaxRoom"));
+    }
+
+    [Fact]
     public void UnreadableAddressIsLoggedAndFinishes()
     {
         StaticConfig.LoadConfigFinish = false;
