@@ -436,18 +436,18 @@ public class StaticConfig : MonoBehaviour
 
             if (jsonData.HasField("total_all_game_play_for_active"))
             {
-                var version = 0;
+                var total = 0;
                 var value = jsonData["total_all_game_play_for_active"].ToString().Replace("\"", string.Empty);
-                int.TryParse(value, out version);
-                GameConfig.TOTAL_ALL_GAME_PLAYED_FOR_ACTIVE = version;
+                int.TryParse(value, out total);
+                GameConfig.TOTAL_ALL_GAME_PLAYED_FOR_ACTIVE = total;
             }
 
             if (jsonData.HasField("total_one_game_play_for_active"))
             {
-                var version = 0;
+                var total = 0;
                 var value = jsonData["total_one_game_play_for_active"].ToString().Replace("\"", string.Empty);
-                int.TryParse(value, out version);
-                GameConfig.TOTAL_ONE_GAME_PLAYED_FOR_ACTIVE = version;
+                int.TryParse(value, out total);
+                GameConfig.TOTAL_ONE_GAME_PLAYED_FOR_ACTIVE = total;
             }
 
             if (jsonData.HasField("store_url"))
