@@ -61,7 +61,6 @@ public static class GameServer
         {
             status = acceptPayments;
             reply.PutUtfString("message", entry.GetProperty(status ? "accepted" : "refused").GetString());
-            reply.PutDouble("cardAmt", request.GetDouble("inappAmt"));
         }
         reply.PutBool("status", status);
         return reply;

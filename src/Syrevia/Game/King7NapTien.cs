@@ -85,7 +85,7 @@ namespace Syrevia.Game
         {
             if (ConnectionManager.IsInitialized)
             {
-                sfs = Scripts.Network.ConnectionManager.Connection;
+                sfs = ConnectionManager.Connection;
             }
             else
             {
@@ -218,7 +218,6 @@ namespace Syrevia.Game
             {
                 Destroy(btnPurchases[i]);
             }
-            string[] lstLoaiThe = pms.GetUtfStringArray("arrLoaiThe");
             double[] lstTyGia = pms.GetDoubleArray("arrTyGia");
             double[] lstKM = new double[0];
             if (pms.ContainsKey("arrKM"))
@@ -426,7 +425,6 @@ namespace Syrevia.Game
 
             if (pms.GetBool("status"))
             {
-                double money = pms.GetDouble("cardAmt");
                 modalPanel.Show(mess);
                 txtCode.text = string.Empty;
                 txtSerial.text = string.Empty;
@@ -708,7 +706,7 @@ namespace Syrevia.Game
 
         public void GetGroupConfig()
         {
-            ISFSObject pms = (ISFSObject)SFSObject.NewInstance();
+            ISFSObject pms = SFSObject.NewInstance();
             pms.PutUtfString("configGroupKey", "SMS_FORMAT");
             ConnectionManager.SendRequest("GET_CONFIG", pms);
         }
@@ -1011,7 +1009,7 @@ namespace Syrevia.Game
         #region Config
         public void GetConfig()
         {
-            ISFSObject pms = (ISFSObject)SFSObject.NewInstance();
+            ISFSObject pms = SFSObject.NewInstance();
             pms.PutUtfString("configGroupKey", "MONEY_CHARGE");
             ConnectionManager.SendRequest("GET_CONFIG", pms);
         }
