@@ -123,19 +123,19 @@ namespace Syrevia.Game
         void ResponseReceived(BaseEvent evt)
         {
             string cmd = (string)evt.Params["cmd"];
-            SFSObject status = (SFSObject)evt.Params["params"];
-            if (!status.GetBool("status"))
+            SFSObject pms = (SFSObject)evt.Params["params"];
+            if (!pms.GetBool("status"))
             {
                 Waiting.Stop();
                 if (cmd == "NAP_INAPP_PURCHASE")
                 {
-                    string mess = status.GetUtfString("message");
+                    string mess = pms.GetUtfString("message");
                     if (mess != String.Empty)
                         modalPanel.Show(mess);
                 }
                 else if (cmd == "NAP_TIEN_THE_CAO")
                 {
-                    string mess = status.GetUtfString("message");
+                    string mess = pms.GetUtfString("message");
                     if (mess != String.Empty)
                         modalPanel.Show(mess);
 
@@ -149,24 +149,24 @@ namespace Syrevia.Game
             {
                 case "NAP_TIEN_THE_CAO":
                     Waiting.Stop();
-                    NapTheSuccess(status);
+                    NapTheSuccess(pms);
                     break;
                 case "NAP_INAPP_PURCHASE":
                     Waiting.Stop();
-                    InAppSuccess(status);
+                    InAppSuccess(pms);
                     break;
                 case "GET_CONFIG":
                     Waiting.Stop();
-                    BindConfig(status);
+                    BindConfig(pms);
                     break;
                 case "GET_TY_GIA_QUY_DOI":
                     Waiting.Stop();
-                    string quyDoiType = status.GetUtfString("tyGiaType");
+                    string quyDoiType = pms.GetUtfString("tyGiaType");
                     // One command serves all three tabs. "tyGiaType" says which list the reply
                     // holds, and it must match the type BtnTab_OnClick sent.
                     if (quyDoiType == "IN-APP-PURCHASE")
                     {
-                        BindInApp(status);
+                        BindInApp(pms);
                     }
                     else if (quyDoiType == "PP-CARD")
                     {
@@ -175,7 +175,7 @@ namespace Syrevia.Game
                         // instead of a list.
                         if (GameUserData.IsActiveNapTienCard())
                         {
-                            BindCard(status);
+                            BindCard(pms);
                             PanelNoItem.SetActive(false);
                         }
                         else
@@ -188,7 +188,7 @@ namespace Syrevia.Game
                     {
                         if (GameUserData.IsActiveNapTienSms())
                         {
-                            BindSms(status);
+                            BindSms(pms);
                             PanelNoItem.SetActive(false);
                         }
                         else
