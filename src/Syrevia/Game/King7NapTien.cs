@@ -950,7 +950,7 @@ namespace Syrevia.Game
             PanelHolder.SetActive(true);
             lstSms.Clear();
             lstCard.Clear();
-            txtTitle.text = (moneyCurrency != "KMK" ? "NẠP SILING" : "NẠP " + "Xu".ToUpper());
+            txtTitle.text = (moneyCurrency != "KMK" ? "NẠP SILING" : "NẠP XU");
             GameObject _panelContent = PanelHolder.transform.GetChild(0).gameObject;
             _panelContent.transform.localScale = Vector3.zero;
             this.transform.SetAsLastSibling();
