@@ -1,7 +1,7 @@
 using Syrevia.Game;
 using Xunit;
 
-/// <summary>Job 4: top up with a scratch card.</summary>
+/// <summary>Top up with a scratch card.</summary>
 public class CardTests
 {
     [Fact]

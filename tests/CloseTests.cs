@@ -4,7 +4,7 @@ using System.IO;
 using Syrevia.Game;
 using Xunit;
 
-/// <summary>Jobs 6 and 7: close the screen; open with no game-server connection.</summary>
+/// <summary>Close the screen; open with no game-server connection.</summary>
 public class CloseTests
 {
     [Fact]

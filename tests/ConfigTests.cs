@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 1: load the game's config.</summary>
+/// <summary>Load the game's config.</summary>
 public class ConfigTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using Syrevia.Game;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Job 5: buy in the store.</summary>
+/// <summary>Buy in the store.</summary>
 public class InAppTests
 {
     static IAPProductUI Row(King7NapTien screen, int index)

@@ -1,7 +1,7 @@
 using Syrevia.Game;
 using Xunit;
 
-/// <summary>Job 3: top up by SMS.</summary>
+/// <summary>Top up by SMS.</summary>
 public class SmsTests
 {
     [Fact]

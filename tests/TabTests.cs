@@ -2,7 +2,7 @@ using Syrevia.Game;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 2: open the top-up screen and switch tabs.</summary>
+/// <summary>Open the top-up screen and switch tabs.</summary>
 public class TabTests
 {
     static string Sprite(Button tab)
